@@ -133,6 +133,16 @@ namespace Evvivan.Graphics
         }
 
         /// <summary>
+        /// The counts gathered since the last update become LastFrameInfo.
+        /// </summary>
+        public override void Update(GameTime gameTime)
+        {
+            m_lastFrameInfo = m_currentFrameInfo;
+            m_currentFrameInfo = new FrameInfo();
+            base.Update(gameTime);
+        }
+
+        /// <summary>
         /// Tests the frustrum culling for a mesh.
         /// </summary>
         /// <param name="mesh">The mesh.</param>

@@ -20,6 +20,21 @@ namespace Evvivan.Graphics
 
 
     /// <summary>
+    /// The whole texture, drawn at size.
+    /// </summary>
+    public class StaticSprite : Sprite
+    {
+        public StaticSprite(Texture2D texture, Vector2 size)
+        {
+            Texture = texture;
+            this.TextureSourceOrigin = Vector2.Zero;
+            this.TextureSourceEnd = new Vector2(texture.Width, texture.Height);
+            Size = size;
+        }
+    }
+
+
+    /// <summary>
     /// Frames sit in one horizontal row across the texture, each the full texture height.
     /// </summary>
     public class SpriteSheet : Sprite

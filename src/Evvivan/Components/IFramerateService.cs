@@ -1,0 +1,10 @@
+namespace Evvivan.Components
+{
+    /// <summary>
+    /// Gives the measured number of updates per second.
+    /// </summary>
+    public interface IFramerateService
+    {
+        int Framerate { get; }
+    }
+}
