@@ -183,11 +183,14 @@ namespace Tests
             UniformEffect uniform = new UniformEffect(content.Load<Effect>("Shaders/UniformEffect"));
             SpriteEffect sprite = new SpriteEffect(content.Load<Effect>("Shaders/SpriteEffect"));
             WireFrameEffect wire = new WireFrameEffect(content.Load<Effect>("Shaders/WireFrame"));
+            SkyEffect sky = new SkyEffect(content.Load<Effect>("Shaders/VerticalGradient"));
             EffectParameterCollection spriteParameters = sprite.Effect.Parameters;
 
             uniform.Color = Color.Orange;
             uniform.Projection = Matrix.CreateScale(2f);
             wire.WireColor = Color.Black;
+            sky.TopColor = Color.White;
+            sky.BottomColor = Color.OrangeRed;
             sprite.UVScale = new Vector2(0.125f, 1);
             sprite.UVOffset = new Vector2(0.5f, 0);
             sprite.Alpha = 0.25f;
@@ -202,6 +205,8 @@ namespace Tests
             Assert.Equal(new Vector4(1, 165 / 255f, 0, 1), uniform.Effect.Parameters["Color"].GetValueVector4());
             Assert.Equal(Matrix.CreateScale(2f), uniform.Effect.Parameters["Projection"].GetValueMatrix());
             Assert.Equal(new Vector4(0, 0, 0, 1), wire.Effect.Parameters["WireColor"].GetValueVector4());
+            Assert.Equal(new Vector4(1, 1, 1, 1), sky.Effect.Parameters["TopColor"].GetValueVector4());
+            Assert.Equal(new Vector4(1, 69 / 255f, 0, 1), sky.Effect.Parameters["BottomColor"].GetValueVector4());
             Assert.Equal(new Vector2(0.125f, 1), spriteParameters["UVScale"].GetValueVector2());
             Assert.Equal(new Vector2(0.5f, 0), spriteParameters["UVOffset"].GetValueVector2());
             Assert.Equal(0.25f, spriteParameters["Alpha"].GetValueSingle());

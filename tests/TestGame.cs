@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using Microsoft.Xna.Framework;
 using Xunit;
 
@@ -40,7 +41,8 @@ namespace Tests
         }
 
         /// <summary>
-        /// Runs a game with the given lines as standard input and gives what it wrote.
+        /// Runs a game with the given lines as standard input and gives what it wrote; fails when the
+        /// game does not stop by itself.
         /// </summary>
         public static string Run(Game game, string input = "")
         {
@@ -48,8 +50,16 @@ namespace Tests
             StringWriter output = new StringWriter();
             Console.SetIn(new StringReader(input));
             Console.SetOut(output);
-            try { game.Run(); }
+            bool ended;
+            try
+            {
+                Task running = Task.Run(game.Run);
+                ended = running.Wait(TimeSpan.FromSeconds(20));
+                game.Exit();
+                running.Wait();
+            }
             finally { Console.SetOut(console); }
+            Assert.True(ended, "The game did not stop by itself.");
             return output.ToString();
         }
     }

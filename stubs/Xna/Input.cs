@@ -78,12 +78,16 @@ namespace Microsoft.Xna.Framework.Input
         }
 
         /// <summary>
-        /// Takes the queued lines up to the first press, so that each press has a frame of its own.
+        /// Takes the queued lines up to the first press, so that each press has a frame of its own;
+        /// after a click, the button is up for one frame.
         /// </summary>
         internal static void NextFrame()
         {
             KeysDown.Clear();
+            bool released = Clicked;
             Clicked = false;
+            if (released)
+                return;
             string line;
             while (KeysDown.Count == 0 && !Clicked && s_lines.TryDequeue(out line))
             {

@@ -17,6 +17,7 @@ namespace TestBoids.Graphic
         /// test sprite
         /// </summary>
         Sprite m_birdSprite;
+        public Sprite BirdSprite { get { return m_birdSprite; } }
 
         SpriteBatch spriteBatch;
         SpriteFont m_font;
