@@ -133,41 +133,52 @@ namespace Microsoft.Xna.Framework.Graphics
         }
     }
 
-    public class SpriteBatch
+    /// <summary>
+    /// Begin and End, called in turn.
+    /// </summary>
+    internal class BeginEnd
     {
-        private readonly GraphicsDevice m_device;
         private bool m_begun;
 
-        public SpriteBatch(GraphicsDevice graphicsDevice) { m_device = graphicsDevice; }
-
-        public void Begin() { Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None); }
-
-        public void Begin(SpriteBlendMode blendMode, SpriteSortMode sortMode, SaveStateMode stateMode)
+        internal void Begin()
         {
             if (m_begun)
                 throw new InvalidOperationException("End must be called before Begin is called again.");
             m_begun = true;
         }
 
-        public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color) { CheckBegun(); }
-
-        public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color)
-        {
-            CheckBegun();
-            m_device.AddText(text);
-        }
-
-        public void End()
-        {
-            CheckBegun();
-            m_begun = false;
-        }
-
-        private void CheckBegun()
+        internal void CheckBegun()
         {
             if (!m_begun)
                 throw new InvalidOperationException("Begin must be called first.");
         }
+
+        internal void End()
+        {
+            CheckBegun();
+            m_begun = false;
+        }
+    }
+
+    public class SpriteBatch
+    {
+        private readonly GraphicsDevice m_device;
+        private readonly BeginEnd m_batch = new BeginEnd();
+
+        public SpriteBatch(GraphicsDevice graphicsDevice) { m_device = graphicsDevice; }
+
+        public void Begin() { m_batch.Begin(); }
+        public void Begin(SpriteBlendMode blendMode, SpriteSortMode sortMode, SaveStateMode stateMode) { m_batch.Begin(); }
+
+        public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color) { m_batch.CheckBegun(); }
+
+        public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color)
+        {
+            m_batch.CheckBegun();
+            m_device.AddText(text);
+        }
+
+        public void End() { m_batch.End(); }
     }
 
     public class EffectParameter
@@ -209,21 +220,10 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class EffectPass
     {
-        private bool m_begun;
+        private readonly BeginEnd m_pass = new BeginEnd();
 
-        public void Begin()
-        {
-            if (m_begun)
-                throw new InvalidOperationException("The pass is already begun.");
-            m_begun = true;
-        }
-
-        public void End()
-        {
-            if (!m_begun)
-                throw new InvalidOperationException("The pass was not begun.");
-            m_begun = false;
-        }
+        public void Begin() { m_pass.Begin(); }
+        public void End() { m_pass.End(); }
     }
 
     public class EffectTechnique
@@ -240,7 +240,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
         private readonly EffectParameterCollection m_parameters = new EffectParameterCollection();
         private readonly EffectTechnique m_currentTechnique = new EffectTechnique();
-        private bool m_begun;
+        private readonly BeginEnd m_effect = new BeginEnd();
 
         private Effect() { }
 
@@ -276,19 +276,8 @@ namespace Microsoft.Xna.Framework.Graphics
             return effect;
         }
 
-        public void Begin()
-        {
-            if (m_begun)
-                throw new InvalidOperationException("End must be called before Begin is called again.");
-            m_begun = true;
-        }
-
-        public void End()
-        {
-            if (!m_begun)
-                throw new InvalidOperationException("Begin must be called first.");
-            m_begun = false;
-        }
+        public void Begin() { m_effect.Begin(); }
+        public void End() { m_effect.End(); }
     }
 
     public class VertexBuffer
