@@ -13,10 +13,10 @@ namespace Microsoft.Xna.Framework.Graphics
 {
     public enum PrimitiveType { LineList, TriangleList }
     public enum BufferUsage { None }
-    public enum CullMode { None, CullClockwiseFace, CullCounterClockwiseFace }
-    public enum SpriteBlendMode { AlphaBlend, Additive }
+    public enum CullMode { None, CullCounterClockwiseFace }
+    public enum SpriteBlendMode { Additive }
     public enum SpriteSortMode { Deferred }
-    public enum SaveStateMode { None, SaveState }
+    public enum SaveStateMode { SaveState }
     public enum VertexElementFormat { Vector2, Vector3, Color }
 
     public struct Color

@@ -27,7 +27,6 @@ namespace Microsoft.Xna.Framework
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.X + b.X, a.Y + b.Y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.X - b.X, a.Y - b.Y); }
-        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.X, -a.Y); }
         public static Vector2 operator *(Vector2 a, float f) { return new Vector2(a.X * f, a.Y * f); }
         public static Vector2 operator *(float f, Vector2 a) { return a * f; }
         public static Vector2 operator /(Vector2 a, float f) { return new Vector2(a.X / f, a.Y / f); }
@@ -53,16 +52,7 @@ namespace Microsoft.Xna.Framework
         internal N.Vector3 ToNumerics() { return new N.Vector3(X, Y, Z); }
         internal static Vector3 From(N.Vector3 v) { return new Vector3(v.X, v.Y, v.Z); }
 
-        public float Length() { return ToNumerics().Length(); }
-
         public static Vector3 operator +(Vector3 a, Vector3 b) { return From(a.ToNumerics() + b.ToNumerics()); }
-        public static Vector3 operator -(Vector3 a, Vector3 b) { return From(a.ToNumerics() - b.ToNumerics()); }
-        public static Vector3 operator *(Vector3 a, float f) { return From(a.ToNumerics() * f); }
-        public static bool operator ==(Vector3 a, Vector3 b) { return a.ToNumerics() == b.ToNumerics(); }
-        public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
-        public override bool Equals(object obj) { return obj is Vector3 && this == (Vector3)obj; }
-        public override int GetHashCode() { return HashCode.Combine(X, Y, Z); }
-        public override string ToString() { return "{X:" + X + " Y:" + Y + " Z:" + Z + "}"; }
     }
 
     public struct Vector4
