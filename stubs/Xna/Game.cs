@@ -83,7 +83,7 @@ namespace Microsoft.Xna.Framework
         private readonly GameComponentCollection m_components = new GameComponentCollection();
         private readonly ContentManager m_content = new ContentManager();
         private GraphicsDevice m_device;
-        private bool m_exiting;
+        private volatile bool m_exiting;
 
         public GameServiceContainer Services { get { return m_services; } }
         public GameComponentCollection Components { get { return m_components; } }
