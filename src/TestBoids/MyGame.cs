@@ -25,6 +25,7 @@ namespace TestBoids
         protected GraphicsDeviceManager m_graphics;
         protected BirdsRenderer m_renderer;
         protected StatsViewerComponent m_stats;
+        protected TimeComponent m_time;
 
         protected SceneManager m_sceneManager;
         public SceneManager SceneManager { get { return m_sceneManager; } }
@@ -46,6 +47,7 @@ namespace TestBoids
             this.Components.Add(new FramerateComponent(this));
             this.Components.Add(this.m_stats);
             base.Initialize();
+            this.m_time = (TimeComponent)this.Services.GetService(typeof(TimeComponent));
 
             this.m_sceneManager = new SceneManager();
             this.m_sceneManager.Factory = new EntityFactory(this.m_sceneManager, this.m_renderer.BirdSprite);
@@ -66,7 +68,7 @@ namespace TestBoids
             if (Keyboard.GetState().IsKeyDown(Keys.Escape))
                 this.Exit();
 
-            float dt = ((TimeComponent)this.Services.GetService(typeof(TimeComponent))).ElapsedTime / 1000f;
+            float dt = this.m_time.ElapsedTime / 1000f;
 
             MouseState mouse = Mouse.GetState();
             Vector2 pointer = this.m_sceneManager.ScreenToWorld(new Vector2(mouse.X, mouse.Y));
