@@ -20,6 +20,7 @@ namespace Tests
             BasicRenderer renderer = new BasicRenderer(game);
             game.Components.Add(renderer);
             FrameInfo counted = null;
+            Matrix fullScreen = Matrix.Identity;
             game.OnDraw = frame =>
             {
                 Texture2D texture = game.Content.Load<Texture2D>("Sprites/Piaf");
@@ -27,6 +28,7 @@ namespace Tests
                 renderer.DrawSprite(texture, new Rectangle(0, 0, 50, 50), Vector2.Zero, new Vector2(10, 10), 0.5f, 1f);
                 renderer.DrawHUD(sprite, new Vector2(400, 300), 0f);
                 renderer.DrawFullScreen(sprite, 0.5f);
+                fullScreen = game.Content.Load<Effect>("Shaders/SpriteEffect").Parameters["World"].GetValueMatrix();
                 renderer.DrawEffect(game.Content.Load<Effect>("Shaders/UniformEffect"), new Rectangle(0, 0, 10, 10), Vector2.Zero, new Vector2(10, 10));
             };
             game.OnUpdate = frame => counted = renderer.LastFrameInfo;
@@ -35,6 +37,7 @@ namespace Tests
 
             Assert.Equal(4, counted.MeshCount);
             Assert.Equal(8, counted.PrimitiveCount);
+            Assert.Equal(Matrix.CreateScale(400f, 300f, 1f) * Matrix.CreateTranslation(new Vector3(400f, 300f, 0f)), fullScreen);
         }
 
         [Fact]
@@ -145,6 +148,12 @@ namespace Tests
 
     public class MeshTests
     {
+        static float Winding(VertexPositionNormalTexture[] vertices, short[] indices, int triangle)
+        {
+            Vector3 a = vertices[indices[3 * triangle]].Position, b = vertices[indices[3 * triangle + 1]].Position, c = vertices[indices[3 * triangle + 2]].Position;
+            return (b.X - a.X) * (c.Y - a.Y) - (b.Y - a.Y) * (c.X - a.X);
+        }
+
         [Fact]
         public void MeshesHoldTheirPrimitivesAndBoundingSpheres()
         {
@@ -153,11 +162,27 @@ namespace Tests
             Mesh circle = new CircleMesh(device);
             Mesh sphere = new BoundingSphereMesh(device);
             Mesh line = new LineMesh(device);
+            VertexPositionNormalTexture[] planVertices = new VertexPositionNormalTexture[4];
+            short[] planIndices = new short[6];
+            plan.VertexBuffer.GetData(planVertices);
+            plan.IndexBuffer.GetData(planIndices);
+            VertexPositionColor[] circleVertices = new VertexPositionColor[circle.VerticesCount];
+            short[] circleIndices = new short[2 * circle.PrimitiveCount];
+            circle.VertexBuffer.GetData(circleVertices);
+            circle.IndexBuffer.GetData(circleIndices);
+            float circleLength = 0;
+            for (int i = 0; i < circleIndices.Length; i += 2)
+            {
+                Vector3 a = circleVertices[circleIndices[i]].Position, b = circleVertices[circleIndices[i + 1]].Position;
+                circleLength += Vector2.Distance(new Vector2(a.X, a.Y), new Vector2(b.X, b.Y));
+            }
 
             Assert.Equal((PrimitiveType.TriangleList, 2, 4), (plan.PrimitiveType, plan.PrimitiveCount, plan.VerticesCount));
             Assert.Equal(Math.Sqrt(2), plan.BoundingSphere.Radius, 5);
-            Assert.Equal((PrimitiveType.LineList, 33, 66), (circle.PrimitiveType, circle.PrimitiveCount, circle.VerticesCount));
-            Assert.Equal((PrimitiveType.LineList, 98, 196), (sphere.PrimitiveType, sphere.PrimitiveCount, sphere.VerticesCount));
+            Assert.Equal(Math.Sign(Winding(planVertices, planIndices, 0)), Math.Sign(Winding(planVertices, planIndices, 1)));
+            Assert.Equal((PrimitiveType.LineList, 64, 128), (circle.PrimitiveType, circle.PrimitiveCount, circle.VerticesCount));
+            Assert.Equal(2 * Math.PI, circleLength, 1);
+            Assert.Equal((PrimitiveType.LineList, 192, 384), (sphere.PrimitiveType, sphere.PrimitiveCount, sphere.VerticesCount));
             Assert.Equal((PrimitiveType.LineList, 1, 2, 1f), (line.PrimitiveType, line.PrimitiveCount, line.VerticesCount, line.BoundingSphere.Radius));
         }
 

@@ -64,7 +64,7 @@ namespace Tests
         {
             string shown = TestGame.Run(new ShortGame(25));
 
-            Assert.Matches(@"Framerate: [1-9]\d*\nEntities: 19\nCells: 12\nLast frame: ModelCount: 0\nMeshCount: 4\nPrimitiveCount: 101\n", shown);
+            Assert.Matches(@"Framerate: [1-9]\d*\nEntities: 19\nCells: 12\nLast frame: ModelCount: 0\nMeshCount: 4\nPrimitiveCount: 194\n", shown);
         }
 
         [Fact]
@@ -143,7 +143,7 @@ namespace Tests
             string shown = TestGame.Run(game);
 
             Assert.Contains("Hello\nFramerate: 0\n", shown);
-            Assert.Contains("MeshCount: 10\nPrimitiveCount: 139\n", shown);
+            Assert.Contains("MeshCount: 10\nPrimitiveCount: 263\n", shown);
         }
     }
 

@@ -282,16 +282,24 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class VertexBuffer
     {
+        private Array m_data;
+
         public VertexBuffer(GraphicsDevice graphicsDevice, Type vertexType, int elementCount, BufferUsage usage) { }
 
-        public void SetData<T>(T[] data) where T : struct { }
+        public void SetData<T>(T[] data) where T : struct { m_data = (T[])data.Clone(); }
+
+        public void GetData<T>(T[] data) where T : struct { Array.Copy(m_data, data, data.Length); }
     }
 
     public class IndexBuffer
     {
+        private Array m_data;
+
         public IndexBuffer(GraphicsDevice graphicsDevice, Type indexType, int elementCount, BufferUsage usage) { }
 
-        public void SetData<T>(T[] data) where T : struct { }
+        public void SetData<T>(T[] data) where T : struct { m_data = (T[])data.Clone(); }
+
+        public void GetData<T>(T[] data) where T : struct { Array.Copy(m_data, data, data.Length); }
     }
 
     public struct VertexElement

@@ -269,8 +269,8 @@ namespace Evvivan.Graphics
                     (int)sprite.TextureSourceOrigin.Y,
                     (int)sprite.TextureSourceEnd.X - (int)sprite.TextureSourceOrigin.X,
                     (int)sprite.TextureSourceEnd.Y - (int)sprite.TextureSourceOrigin.Y);
-            // Position and size are fixed at 50,50 and 100 by 100 whatever the sprite's own size.
-            DrawSprite(sprite.Texture, textureSource, new Vector2(50, 50), new Vector2(100, 100), 0, alpha);
+            Vector2 screen = new Vector2(m_device.PresentationParameters.BackBufferWidth, m_device.PresentationParameters.BackBufferHeight);
+            DrawSprite(sprite.Texture, textureSource, screen * 0.5f, screen, 0, alpha);
 
             // Restore camera
             this.Camera = tmpCam;

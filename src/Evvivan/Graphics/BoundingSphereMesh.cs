@@ -36,12 +36,12 @@ namespace Evvivan.Graphics
         protected void createCircleX()
         {
             int i = 0;
-            // Each pass consumes two angle steps, so with 64 steps this circle gets 32 disjoint
-            // segments, every second arc between points left undrawn.
+            // Each pass consumes one angle step, so with 64 steps this circle gets 64 joined
+            // segments.
             while (i < m_nbVertex)
             {
                 Vector3 v1 = new Vector3(0, (float)Math.Sin(2 * Math.PI * i / m_nbVertex), (float)Math.Cos(2 * Math.PI * i / m_nbVertex));
-                i++; Vector3 v2 = new Vector3(0, (float)Math.Sin(2 * Math.PI * i / m_nbVertex), (float)Math.Cos(2 * Math.PI * i / m_nbVertex));
+                Vector3 v2 = new Vector3(0, (float)Math.Sin(2 * Math.PI * (i + 1) / m_nbVertex), (float)Math.Cos(2 * Math.PI * (i + 1) / m_nbVertex));
                 i++;
 
                 VertexPositionColor vertex1 = new VertexPositionColor(v1, Color.White);
@@ -65,12 +65,11 @@ namespace Evvivan.Graphics
         protected void createCircleY()
         {
             int i = 0;
-            // Uses <= so i runs to 64 inclusive: 33 passes, and the last segment spans angles 2π
-            // to 2π + one step.
-            while(i <= m_nbVertex)
+            // 64 passes, the last segment ending back at angle 2π.
+            while(i < m_nbVertex)
             {
                 Vector3 v1 = new Vector3((float)Math.Cos(2 * Math.PI * i / m_nbVertex), 0, (float)Math.Sin(2 * Math.PI * i / m_nbVertex));
-                i++; Vector3 v2 = new Vector3((float)Math.Cos(2 * Math.PI * i / m_nbVertex), 0, (float)Math.Sin(2 * Math.PI * i / m_nbVertex));
+                Vector3 v2 = new Vector3((float)Math.Cos(2 * Math.PI * (i + 1) / m_nbVertex), 0, (float)Math.Sin(2 * Math.PI * (i + 1) / m_nbVertex));
                 i++;
 
                 VertexPositionColor vertex1 = new VertexPositionColor(v1, Color.White);
@@ -90,11 +89,11 @@ namespace Evvivan.Graphics
         protected void createCircleZ()
         {
             int i = 0;
-            // Same inclusive bound as the Y circle: 33 segments lying in the XY plane.
-            while (i <= m_nbVertex)
+            // Same bound as the Y circle: 64 segments lying in the XY plane.
+            while (i < m_nbVertex)
             {
                 Vector3 v1 = new Vector3((float)Math.Cos(2 * Math.PI * i / m_nbVertex), (float)Math.Sin(2 * Math.PI * i / m_nbVertex), 0);
-                i++; Vector3 v2 = new Vector3((float)Math.Cos(2 * Math.PI * i / m_nbVertex), (float)Math.Sin(2 * Math.PI * i / m_nbVertex), 0);
+                Vector3 v2 = new Vector3((float)Math.Cos(2 * Math.PI * (i + 1) / m_nbVertex), (float)Math.Sin(2 * Math.PI * (i + 1) / m_nbVertex), 0);
                 i++;
 
                 VertexPositionColor vertex1 = new VertexPositionColor(v1, Color.White);

@@ -59,11 +59,11 @@ namespace Evvivan.Graphics
             this.m_vertexList.Add(vLL);
             m_verticesCount = 4;
             
-            // The two triangles share the diagonal from the (-1, -1) corner to the (1, 1) corner;
-            // the second is wound the other way to the first.
+            // The two triangles share the diagonal from the (-1, -1) corner to the (1, 1) corner,
+            // both wound the same way.
             m_indexList.Add((short)this.m_vertexList.IndexOf(vUL));
-            m_indexList.Add((short)this.m_vertexList.IndexOf(vLR));
             m_indexList.Add((short)this.m_vertexList.IndexOf(vUR));
+            m_indexList.Add((short)this.m_vertexList.IndexOf(vLR));
 
             m_indexList.Add((short)this.m_vertexList.IndexOf(vUL));
             m_indexList.Add((short)this.m_vertexList.IndexOf(vLR));

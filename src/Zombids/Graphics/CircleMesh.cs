@@ -17,7 +17,7 @@ namespace Zombids.Graphics
         protected List<short> m_indexList;
 
         /// <summary>
-        /// Sets how finely the circle is split. Each pass of a create loop consumes two of these
+        /// Sets how finely the circle is split. Each pass of a create loop consumes one of these
         /// steps and emits one segment.
         /// </summary>
         protected int m_nbVertex = 64;
@@ -37,16 +37,15 @@ namespace Zombids.Graphics
         }
 
         /// <summary>
-        /// Points lie in the YZ plane. With 64 steps and a strict bound, i runs 0, 2, ..., 62,
-        /// giving 32 segments and 64 vertices.
+        /// Points lie in the YZ plane. With 64 steps and a strict bound, i runs 0, 1, ..., 63,
+        /// giving 64 segments and 128 vertices.
         /// </summary>
         protected void createCircleX()
         {
             for(int i = 0; i < m_nbVertex;i++)
             {
                 Vector3 pos1 = new Vector3(0,(float) Math.Sin(2 *Math.PI*i/m_nbVertex), (float)Math.Cos(2*Math.PI*i/m_nbVertex));
-                i++;
-                Vector3 pos2 = new Vector3(0,(float) Math.Sin(2 *Math.PI*i/m_nbVertex), (float)Math.Cos(2*Math.PI*i/m_nbVertex));
+                Vector3 pos2 = new Vector3(0,(float) Math.Sin(2 *Math.PI*(i + 1)/m_nbVertex), (float)Math.Cos(2*Math.PI*(i + 1)/m_nbVertex));
                 VertexPositionColor vertex1 = new VertexPositionColor(pos1, Color.White);
                 VertexPositionColor vertex2 = new VertexPositionColor(pos2, Color.White);
 
@@ -65,11 +64,10 @@ namespace Zombids.Graphics
         }
         protected void createCircleY()
         {
-            for(int i = 0; i <= m_nbVertex;i++)
+            for(int i = 0; i < m_nbVertex;i++)
             {
                 Vector3 pos1 = new Vector3((float) Math.Cos(2*Math.PI*i/m_nbVertex),0,(float) Math.Sin(2 *Math.PI*i/m_nbVertex));
-                i++;
-                Vector3 pos2 = new Vector3((float) Math.Cos(2*Math.PI*i/m_nbVertex),0,(float) Math.Sin(2 *Math.PI*i/m_nbVertex));
+                Vector3 pos2 = new Vector3((float) Math.Cos(2*Math.PI*(i + 1)/m_nbVertex),0,(float) Math.Sin(2 *Math.PI*(i + 1)/m_nbVertex));
                 VertexPositionColor vertex1 = new VertexPositionColor(pos1, Color.White);
                 VertexPositionColor vertex2 = new VertexPositionColor(pos2, Color.White);
 
@@ -86,14 +84,12 @@ namespace Zombids.Graphics
         }
         protected void createCircleZ()
         {
-            // The bound is inclusive. With 64 steps, i runs 0, 2, ..., 64, giving 33 segments and
-            // 66 vertices.
-            for(int i = 0; i <= m_nbVertex;i++)
+            // With 64 steps, i runs 0, 1, ..., 63, giving 64 segments and 128 vertices.
+            for(int i = 0; i < m_nbVertex;i++)
             {
                 Vector3 pos1 = new Vector3((float) Math.Cos(2*Math.PI*i/m_nbVertex),(float) Math.Sin(2 *Math.PI*i/m_nbVertex),0);
-                // Segments join points i and i+1 only. Under LineList nothing joins i+1 to i+2.
-                i++;
-                Vector3 pos2 = new Vector3((float) Math.Cos(2*Math.PI*i/m_nbVertex),(float) Math.Sin(2 *Math.PI*i/m_nbVertex),0);
+                // Segment i joins points i and i+1, so together they close the circle.
+                Vector3 pos2 = new Vector3((float) Math.Cos(2*Math.PI*(i + 1)/m_nbVertex),(float) Math.Sin(2 *Math.PI*(i + 1)/m_nbVertex),0);
                 VertexPositionColor vertex1 = new VertexPositionColor(pos1, Color.White);
                 VertexPositionColor vertex2 = new VertexPositionColor(pos2, Color.White);
 
