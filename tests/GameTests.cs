@@ -2,6 +2,7 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using TestBoids;
+using TestBoids.Collisions;
 using TestBoids.Entities;
 using TestBoids.Gameplay;
 using TestBoids.Graphic;
@@ -179,6 +180,31 @@ namespace Tests
             Assert.Same(near, follower.m_leader);
             Assert.True(follower.Position.X > 150 && follower.Position.Y < 130, "Position: " + follower.Position);
             Assert.Contains(follower, m_scene[new Point(3, 3)]);
+        }
+
+        [Fact]
+        public void FollowerSeparatesOnlyFromBoidsWithinTheSeparationRadius()
+        {
+            Leader(160, 100);
+            m_scene.Factory.CreateBoid(new Vector2(200, 140));
+            Boid follower = m_scene.Factory.CreateBoid(new Vector2(100, 100));
+            BoidManagerAlt manager = new BoidManagerAlt();
+            manager.SceneManager = m_scene;
+
+            Vector2 speed = manager.GetFinalSpeed(follower);
+
+            Assert.Equal(0.97014f + 6 - 9 * 0.25f - 6 * 0.25f + 3, speed.X, 4);
+            Assert.Equal(0.24254f, speed.Y, 4);
+        }
+
+        [Fact]
+        public void PixelCollidersMeetWhereTheirBoxesOverlap()
+        {
+            PixelCollision box = new PixelCollision(new Vector2(10, 10), new Vector2(0, 0));
+
+            Assert.True(box.isCollideWith(new PixelCollision(new Vector2(10, 10), new Vector2(5, 5))));
+            Assert.True(box.isCollideWith(new PixelCollision(Vector2.Zero, new Vector2(3, 4))));
+            Assert.False(box.isCollideWith(new PixelCollision(new Vector2(2, 2), new Vector2(12, 0))));
         }
 
         [Fact]

@@ -19,14 +19,15 @@ namespace TestBoids.Collisions
         }
 
         /// <summary>
-        /// Two PixelCollision colliders touch only when position plus bounds are exactly equal;
-        /// other collider types decide the test themselves.
+        /// Two PixelCollision colliders touch when the boxes from their positions to position plus
+        /// bounds overlap; other collider types decide the test themselves.
         /// </summary>
         public override bool isCollideWith(CollisionsManager collision)
         {
             /** COLLISION PIXEL PARFAITE */
             if (typeof(PixelCollision) == collision.GetType())
-                return Position + Bounds == collision.Position + collision.Bounds;
+                return Position.X <= collision.Position.X + collision.Bounds.X && collision.Position.X <= Position.X + Bounds.X
+                    && Position.Y <= collision.Position.Y + collision.Bounds.Y && collision.Position.Y <= Position.Y + Bounds.Y;
             
            return collision.isCollideWith(this);
         }

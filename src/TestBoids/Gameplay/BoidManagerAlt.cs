@@ -42,8 +42,7 @@ namespace TestBoids.Gameplay
         public Vector2 GetFinalSpeed(Boid b)
         {
             List<Entity> leaders;
-            // mustAvoid and mustSeparate are reassigned below, so these radius queries only supply
-            // their first values.
+            // mustAvoid is reassigned below, so its radius query only supplies its first value.
             List<Entity> mustAvoid = m_sceneManager.FindInRadius(b.Position, m_boidViewRadius);
             List<Entity> others = m_sceneManager.FindInRadius(b.Position, m_boidViewRadius);
             List<Entity> mustSeparate = m_sceneManager.FindInRadius(b.Position, m_boidSeparationRadius);
@@ -52,7 +51,7 @@ namespace TestBoids.Gameplay
             // field of view.
             others = others.FindAll(new Predicate<Entity>(new BoidPredicates(b, m_fov).testFov));
             mustAvoid = others.FindAll(new Predicate<Entity>(IsCollider));
-            mustSeparate = others.FindAll(new Predicate<Entity>(new BoidPredicates(b, m_fov).testFov));
+            mustSeparate = mustSeparate.FindAll(new Predicate<Entity>(new BoidPredicates(b, m_fov).testFov));
 
             // Self is removed here, but leaders is not filtered this way; a boid that is both a
             // leader and found in the query would be skipped only because leader boids take the
