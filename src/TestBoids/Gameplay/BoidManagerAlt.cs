@@ -46,12 +46,12 @@ namespace TestBoids.Gameplay
             List<Entity> mustAvoid = m_sceneManager.FindInRadius(b.Position, m_boidViewRadius);
             List<Entity> others = m_sceneManager.FindInRadius(b.Position, m_boidViewRadius);
             List<Entity> mustSeparate = m_sceneManager.FindInRadius(b.Position, m_boidSeparationRadius);
-            leaders = others.FindAll(new Predicate<Entity>(new BoidPredicates(b, m_fov).IsLeader));
+            leaders = others.FindAll(new BoidPredicates(b, m_fov).IsLeader);
             // The FOV filter is applied after leaders are taken, so leaders are not limited by
             // field of view.
-            others = others.FindAll(new Predicate<Entity>(new BoidPredicates(b, m_fov).testFov));
-            mustAvoid = others.FindAll(new Predicate<Entity>(IsCollider));
-            mustSeparate = mustSeparate.FindAll(new Predicate<Entity>(new BoidPredicates(b, m_fov).testFov));
+            others = others.FindAll(new BoidPredicates(b, m_fov).testFov);
+            mustAvoid = others.FindAll(IsCollider);
+            mustSeparate = mustSeparate.FindAll(new BoidPredicates(b, m_fov).testFov);
 
             // Self is removed here, but leaders is not filtered this way; a boid that is both a
             // leader and found in the query would be skipped only because leader boids take the
@@ -118,9 +118,7 @@ namespace TestBoids.Gameplay
         /// </summary>
         public Vector2 FollowLeader(Boid b, List<Entity> leaders)
         {
-            Vector2 speed = Vector2.Zero;
-
-            speed = b.m_leader.Position - b.Position;
+            Vector2 speed = b.m_leader.Position - b.Position;
             // Normalizing a zero vector yields NaN, which happens if the leader sits exactly on
             // the boid.
             speed.Normalize();

@@ -51,10 +51,10 @@ namespace TestBoids.Graphic
             // This static sprite is overwritten by the animated one a few lines below.
             m_birdSprite = new StaticSprite(piaf, new Vector2(50, 50));
             // Animated bird sprite
-            Sprite birdSprite = new AnimatedSprite(piaf, new Vector2(50, 50),8, 6, 80);
+            AnimatedSprite birdSprite = new AnimatedSprite(piaf, new Vector2(50, 50),8, 6, 80);
             // The animation advances only through the time component's event; without this
             // subscription the sprite stays on one frame.
-            m_time.TimeElapsedEvent += ((AnimatedSprite)birdSprite).AddTime;
+            m_time.TimeElapsedEvent += birdSprite.AddTime;
             m_birdSprite = birdSprite;
 
             m_font = Game.Content.Load<SpriteFont>("fpsFont");
@@ -105,7 +105,7 @@ namespace TestBoids.Graphic
             spriteBatch.Begin();
             // The position marks the sprite center, so half the source size is subtracted to reach
             // the top-left corner SpriteBatch expects.
-            spriteBatch.Draw(sprite.Texture, pos - new Vector2(textureSource.Width / 2, textureSource.Height / 2), new Nullable<Rectangle>(textureSource), color);
+            spriteBatch.Draw(sprite.Texture, pos - new Vector2(textureSource.Width / 2, textureSource.Height / 2), textureSource, color);
             spriteBatch.End();
         }
 
@@ -145,9 +145,9 @@ namespace TestBoids.Graphic
 
             // The line mesh is scaled by half the length, so it is taken to span -1 to 1 along X;
             // the segment midpoint is the translation.
-            float length = (float)Math.Abs(Vector2.Distance(v2, v1));
+            float length = Math.Abs(Vector2.Distance(v2, v1));
             Vector3 position = new Vector3((v1 + v2) * 0.5f, 0);
-            float angle = (float)Math.Atan2((double)(v2.Y - v1.Y), (double)(v2.X - v1.X));
+            float angle = (float)Math.Atan2(v2.Y - v1.Y, v2.X - v1.X);
 
             Matrix mat = Matrix.Identity;
             mat *= Matrix.CreateScale(0.5f * length);
