@@ -62,11 +62,11 @@ namespace Evvivan.Components
         /// </summary>
         public StatsEntry CreateNewEntry(string name)
         {
-            StatsEntry __entry = new StatsEntry(name);
-            this.m_entries.Add(__entry);
-            this.m_entriesByName.Add(name, __entry);
+            StatsEntry entry = new StatsEntry(name);
+            this.m_entries.Add(entry);
+            this.m_entriesByName.Add(name, entry);
 
-            return __entry;
+            return entry;
         }
 
         public void SetEntryValue(string name, string value)

@@ -99,9 +99,9 @@ namespace TestBoids.Entities
         /// </summary>
         public bool IsInFOV(Boid s, Entity other, float angle)
         {
-            Vector2 objObs = other.Position - s.Position;
-            float a = (float)Math.Atan2(objObs.Y, objObs.X);
-            if (Math.Abs(a) < angle / 2f)
+            Vector2 toOther = other.Position - s.Position;
+            float bearing = (float)Math.Atan2(toOther.Y, toOther.X);
+            if (Math.Abs(bearing) < angle / 2f)
             {
                 return true;
             }

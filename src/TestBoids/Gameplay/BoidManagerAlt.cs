@@ -23,9 +23,9 @@ namespace TestBoids.Gameplay
         /// </summary>
         public bool IsInFOV(Boid s, Entity other, float angle)
         {
-            Vector2 forward = other.Position - s.Position;
-            float angle2 = (float)Math.Atan2(forward.Y, forward.X);
-            if (Math.Abs(angle2) < angle / 2)
+            Vector2 toOther = other.Position - s.Position;
+            float bearing = (float)Math.Atan2(toOther.Y, toOther.X);
+            if (Math.Abs(bearing) < angle / 2)
             {
                 return true;
             }
@@ -152,11 +152,11 @@ namespace TestBoids.Gameplay
             float normal = 0;
             foreach (Entity e in collide)
             {
-                Vector2 replus = b.Position - e.Position;
+                Vector2 repulsion = b.Position - e.Position;
                 // The 10 is added on every collider, so n colliders give at least 10·n before
                 // dividing by the separation radius of 80.
-                normal = 10 + MathHelper.Max(normal, m_boidSeparationRadius - replus.Length());
-                force += replus;
+                normal = 10 + MathHelper.Max(normal, m_boidSeparationRadius - repulsion.Length());
+                force += repulsion;
             }
             if (force.LengthSquared() > 0)
             {
@@ -174,11 +174,11 @@ namespace TestBoids.Gameplay
             float normal = 0;
             foreach (Entity f in close)
             {
-                Vector2 replus = b.Position - f.Position;
+                Vector2 repulsion = b.Position - f.Position;
                 // Strength comes from the closest neighbour: 80 minus the distance, so 20 units
                 // away gives 60/80 = 0.75 of the unit direction.
-                normal = MathHelper.Max(normal, m_boidSeparationRadius - replus.Length());
-                force += replus;
+                normal = MathHelper.Max(normal, m_boidSeparationRadius - repulsion.Length());
+                force += repulsion;
             }
             if (force.LengthSquared() > 0)
             {
